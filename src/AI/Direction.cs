@@ -1,0 +1,14 @@
+namespace AI
+{
+    public enum Direction
+    {
+        Left,
+        Right,
+        Forward,
+        Backward,
+        LeftForward,
+        RightForward,
+        LeftBackward,
+        RightBackward
+    }
+}

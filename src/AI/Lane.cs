@@ -1,0 +1,9 @@
+namespace AI
+{
+    public enum Lane
+    {
+        Bot,
+        Middle,
+        Top
+    }
+}

@@ -1,0 +1,9 @@
+namespace AI.Player
+{
+    public enum PlayerRole
+    {
+        Fielder,
+        Striker,
+        Winger
+    }
+}

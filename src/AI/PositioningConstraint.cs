@@ -1,0 +1,9 @@
+namespace AI
+{
+    public enum PositioningConstraint
+    {
+        None,
+        StickToLane,
+        StickToSide
+    }
+}

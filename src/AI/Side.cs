@@ -1,0 +1,9 @@
+namespace AI
+{
+    public enum Side
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace PowerUp
+{
+    public enum PowerUpType
+    {
+        Empty,
+        Speed,
+        Strength,
+        Bomb
+    }
+}

@@ -1,0 +1,8 @@
+namespace Team
+{
+    public enum TeamSide
+    {
+        Left,
+        Right
+    }
+}
