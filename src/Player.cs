@@ -152,7 +152,7 @@ public class Player : MonoBehaviour
         // closest one.
         Player teammate = team.GetNearestPlayerInDirection(this);
         Vector3 dirPassing = teammate.transform.position - gameObject.transform.position;
-        transform.LookAt(dirPassing);
+        transform.LookAt(teammate.transform.position);
 
         GameManager.Instance.Ball.FollowPlayer();
         // Selection moves to the receiver before the ball is released.

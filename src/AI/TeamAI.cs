@@ -18,6 +18,7 @@ namespace AI
         private float updateDelay = 0.2f;
 
         private Team.Team team;
+        private float lastUpdateTime;
 
         public Team.TeamSide Side
         {
@@ -59,6 +60,12 @@ namespace AI
 
         private void FixedUpdate()
         {
+            if (!GameManager.Instance.IsPlaying || Time.time - lastUpdateTime < updateDelay)
+                return;
+
+            lastUpdateTime = Time.time;
+            foreach (PlayerAI playerAI in new[] { Fielder, Striker, Winger })
+                playerAI.Destination = playerAI.TeamHasBall ? playerAI.AttackDestination : playerAI.DefenseDestination;
         }
 
         /// <summary>
