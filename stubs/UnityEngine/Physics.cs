@@ -231,6 +231,7 @@ namespace UnityEngine.AI
         private Vector3? destination;
 
         public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120;
         public Vector3 velocity { get; private set; }
 
         public bool SetDestination(Vector3 target)
@@ -242,14 +243,20 @@ namespace UnityEngine.AI
         internal void Step(float deltaTime)
         {
             velocity = Vector3.zero;
-            if (!enabled || destination == null) return;
+            // A disabled agent loses its path, as in Unity.
+            if (!enabled) destination = null;
+            if (destination == null) return;
             Vector3 offset = destination.Value - transform.position;
             offset.y = 0;
             if (offset.magnitude < 0.01f) return;
 
             Vector3 step = Vector3.MoveTowards(Vector3.zero, offset, speed * deltaTime);
             transform.position += step;
-            transform.rotation = Quaternion.LookRotation(offset);
+            // It turns toward the way it goes at its angular speed.
+            float yaw = transform.eulerAngles.y;
+            float turn = Mathf.Atan2(offset.x, offset.z) * Mathf.Rad2Deg - yaw;
+            turn = (turn % 360 + 540) % 360 - 180;
+            transform.rotation = Quaternion.Euler(0, yaw + Mathf.Clamp(turn, -angularSpeed * deltaTime, angularSpeed * deltaTime), 0);
             velocity = offset.normalized * speed;
         }
     }
