@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Team;
 using TMPro;
 using UnityEngine;
@@ -41,5 +42,26 @@ public class MenuTests : GameFixture
         Assert.Equal(expectedRight, RightTeam.Faction);
         Assert.All(LeftTeam.TeamMembers, player => Assert.InRange(player.transform.position.z, -30f, 0f));
         Assert.False(Ball.GetComponent<Rigidbody>().isKinematic);
+    }
+
+    [Fact]
+    public void FactionsWrapBothWaysAndSkipTheOtherSide()
+    {
+        string start = Current("L");
+        string right = Current("R");
+        List<string> seen = new List<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            Do("1 MoveLeft");
+            seen.Add(Current("L"));
+        }
+        Assert.Equal(start, seen[2]);
+        Assert.Equal(3, new HashSet<string>(seen).Count);
+        Assert.DoesNotContain(right, seen);
+
+        for (int i = 0; i < 3; i++)
+            Do("1 MoveRight");
+        Assert.Equal(start, Current("L"));
+        Assert.Equal(right, Current("R"));
     }
 }
