@@ -14,6 +14,8 @@ public abstract class GameFixture
 {
     protected GameFixture()
     {
+        Program.Execute("1 stick 0 0");
+        Program.Execute("2 stick 0 0");
         Program.Start();
         Program.Frame();
     }
