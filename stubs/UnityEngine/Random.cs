@@ -5,17 +5,6 @@ namespace UnityEngine
     {
         private static readonly System.Random rng = new System.Random();
 
-        public static float value
-        {
-            get
-            {
-                lock (rng)
-                {
-                    return (float)(rng.Next() / (double)(int.MaxValue - 1));
-                }
-            }
-        }
-
         public static int Range(int min, int max)
         {
             if (max <= min)
@@ -30,7 +19,10 @@ namespace UnityEngine
 
         public static float Range(float min, float max)
         {
-            return min + (max - min) * value;
+            lock (rng)
+            {
+                return min + (max - min) * (float)(rng.Next() / (double)(int.MaxValue - 1));
+            }
         }
     }
 }
