@@ -1,4 +1,4 @@
-// Stand-in for Unity's Vector2: a 2D point that converts to and from Vector3.
+// Stand-in for Unity's Vector2: a 2D point that converts to Vector3 as (x, y, 0).
 namespace UnityEngine
 {
     public struct Vector2
