@@ -138,7 +138,7 @@ public class MatchTests : GameFixture
         Do("key");
         Wait(0.4);
         Assert.Same(game, GameManager.Instance);
-        Assert.Equal(1, Text("User Continue").alpha);
+        Assert.Equal(0, Text("User Continue").alpha);
 
         // From 2.5 s, "continue" blinks and a key loads the menu again, with these factions.
         Wait(1);
