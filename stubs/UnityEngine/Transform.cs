@@ -95,11 +95,6 @@ namespace UnityEngine
             if (direction.sqrMagnitude > 0) rotation = Quaternion.LookRotation(direction);
         }
 
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
-
         public Transform GetChild(int index)
         {
             return children[index];
