@@ -72,7 +72,8 @@ public class Barrel : MonoBehaviour
                 Debug.Log("Fire in the hole");
                 collision.gameObject.GetComponent<Ball>().isOnFire = false;
                 this.collision = collision;
-                Explode();
+                life = 0;
+                CheckState();
             }
             else if ((magnitude = collision.relativeVelocity.magnitude) > 5)
             {

@@ -108,7 +108,8 @@ public class GameManager : MonoBehaviour
         // Fades and loads a random scene by build index, which can include this scene or index 0.
         if (isWaitingForUserInput && Input.anyKeyDown)
         {
-            LeanTween.alpha(blackScreen, 0, .3f).setOnComplete(() =>
+            isWaitingForUserInput = false;
+            LeanTween.alpha(blackScreen, 1, .3f).setOnComplete(() =>
             {
                 SceneManager.LoadScene(Random.Range(0, SceneManager.sceneCountInBuildSettings));
             });

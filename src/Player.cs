@@ -495,6 +495,7 @@ public class Player : MonoBehaviour
     IEnumerator StrengthPowerUp()
     {
         Ball ball = GameManager.Instance.Ball;
+        strengthUsed = false;
         ball.SetOnFire();
         yield return new WaitForSeconds(4.5f);
         ball.ExtinguishFire();

@@ -7,9 +7,9 @@ public class Score : MonoBehaviour
 {
     [Serializable] public class WinEvent : UnityEvent<Score> {}
     /// <summary>
-    /// Without Serializable, onScore does not show in the Inspector.
+    /// Serializable, so onScore shows in the Inspector.
     /// </summary>
-    public class ScoreEvent : UnityEvent<Score> {}
+    [Serializable] public class ScoreEvent : UnityEvent<Score> {}
     
     [SerializeField] TextMeshProUGUI display; 
     [SerializeField] private int scoreToWin = 3;

@@ -18,6 +18,10 @@ public class AITests : GameFixture
         PlayerBTTactic tactic = new PlayerBTTactic { referential = At(10, 20), range = Range.Long, direction = Direction.Forward };
         Assert.Equal(new Vector3(10, 0, 30), tactic.Destination);
 
+        // Left of a +z facing is -x.
+        tactic.direction = Direction.Left;
+        Assert.Equal(new Vector3(-2, 0, 20), tactic.Destination);
+
         tactic.positioningConstraint = PositioningConstraint.StickToLane;
         tactic.range = Range.Short;
         tactic.lane = Lane.Bot;

@@ -176,5 +176,10 @@ public class PlayTests : GameFixture
         Near(attacker.AttackDestination, attacker.transform.position, 0.3f);
         Near(defender.DefenseDestination, defender.transform.position, 0.3f);
         Assert.InRange(Vector3.Distance(attacker.AttackDestination, attacker.DefenseDestination), 3f, 100f);
+
+        // A fielder farther than Mid from the ball defends 1 along x from it, on its barrels' side.
+        PlayerAI fielder = RightTeam.TeamMembers[0].GetComponent<PlayerAI>();
+        fielder.transform.position = Ball.transform.position + new Vector3(0, 0, 20);
+        Near(new Vector3(Ball.transform.position.x + 1, 0, 20), fielder.DefenseDestination, 0.01f);
     }
 }

@@ -96,8 +96,10 @@ public class PowerUpTests : GameFixture
         Assert.False(Ball.isOnFire);
         Assert.Equal(PowerUpType.Strength, Selected.CurrentPowerUp);
 
-        // In front of the right team's barrel at x 8, facing it (+z).
-        Selected.transform.position = new Vector3(8, 0, 21);
+        // Beside the right team's barrel at x 8, facing it (+x), past its guard in front of the barrel at x 0.
+        Selected.transform.position = new Vector3(3, 0, 28);
+        Do("1 stick 0 1");
+        Do("1 stick 0 0");
         GiveBall(Selected);
         Do("1 Use Item");
         Wait(3.8);
@@ -114,6 +116,14 @@ public class PowerUpTests : GameFixture
         Assert.False(Ball.isOnFire);
         Assert.Equal(PowerUpType.Empty, Selected.CurrentPowerUp);
         Assert.True(Selected.DrunkBehaviour.IsDrunk);
+
+        // A second Strength whose fire runs out unshot still empties the slot.
+        WalkOver(PowerUpType.Strength);
+        GiveBall(Selected);
+        Do("1 Use Item");
+        Wait(4.6);
+        Assert.False(Ball.isOnFire);
+        Assert.Equal(PowerUpType.Empty, Selected.CurrentPowerUp);
     }
 
     [Fact]

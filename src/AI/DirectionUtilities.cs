@@ -48,8 +48,8 @@ namespace AI
             Vector3 deltaPos = obj.forward;
             Vector3 destination = Vector3.zero;
 
-            Vector3 objLeftPosition = Vector3.Cross(Vector3.up, deltaPos);
-            Vector3 objRightPosition = -Vector3.Cross(Vector3.up, deltaPos);
+            Vector3 objLeftPosition = -Vector3.Cross(Vector3.up, deltaPos);
+            Vector3 objRightPosition = Vector3.Cross(Vector3.up, deltaPos);
 
             switch (direction)
             {

@@ -31,7 +31,7 @@ namespace AI.Player.Tactic
             Bounds fieldBounds = GameManager.Instance.Field.bounds;
             Barrel targetBarrel = player.team.barrels[0];
 
-            if (RangeUtilities.GetRangeBetween(player.transform, ball.transform) > Range.Mid)
+            if (RangeUtilities.GetRangeBetween(player.transform, ball.transform) < Range.Mid)
             {
                 Vector3 destination = AIUtilities.GetPositionAroundObjectOnFieldSide(ball.transform,
                 Range.Close, SideUtilities.GetClosestSide(targetBarrel.transform, fieldBounds), fieldBounds);
