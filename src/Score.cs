@@ -20,7 +20,7 @@ public class Score : MonoBehaviour
     public WinEvent onWin;
     public ScoreEvent onScore;
 
-    public void ResetSore()
+    public void ResetScore()
     {
         Value = 0;
 
@@ -35,7 +35,7 @@ public class Score : MonoBehaviour
         GameManager.Instance.MainCamera.GetComponent<ShakeCamera>().ShakeIt();
         
         // Uses >= so onWin fires on reaching scoreToWin and again on every later goal until
-        // ResetSore.
+        // ResetScore.
         if (Value >= scoreToWin) 
         {
             onWin.Invoke(this);
