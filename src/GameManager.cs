@@ -130,26 +130,26 @@ public class GameManager : MonoBehaviour
 
         if (winnerScore != null)
         {
-            var teamv = winnerScore.Team;
-            var teamd = (winnerScore == rightScore) ? leftScore.Team : rightScore.Team;
+            var winnerTeam = winnerScore.Team;
+            var loserTeam = (winnerScore == rightScore) ? leftScore.Team : rightScore.Team;
 
             // The camera flies to two units in front of and 1.2 above the winning team's selected
             // player, then turns to face it.
-            var defacedPlayer = winnerScore.Team.SelectedPlayer;
+            var winnerPlayer = winnerScore.Team.SelectedPlayer;
 
-            Vector3 cameraDestination = defacedPlayer.transform.position + defacedPlayer.transform.forward * 2 + Vector3.up * 1.2f;
+            Vector3 cameraDestination = winnerPlayer.transform.position + winnerPlayer.transform.forward * 2 + Vector3.up * 1.2f;
             
             LeanTween.move(mainCamera.gameObject, cameraDestination, 1.2f).setEaseInOutSine();
-            LeanTween.rotate(mainCamera.gameObject, defacedPlayer.transform.rotation.eulerAngles - new Vector3(0, 180, 0), 1.2f).setEaseInOutSine();
+            LeanTween.rotate(mainCamera.gameObject, winnerPlayer.transform.rotation.eulerAngles - new Vector3(0, 180, 0), 1.2f).setEaseInOutSine();
 
-            foreach (var player in teamv.TeamMembers)
+            foreach (var player in winnerTeam.TeamMembers)
                 player.Animator.AnimateVictory();
             
-            foreach (var player in teamd.TeamMembers)
+            foreach (var player in loserTeam.TeamMembers)
                 player.Animator.AnimateDefeat();
 
             description.text = RESULT_SENTENCES[Random.Range(0, RESULT_SENTENCES.Length)];
-            victoryTeam.text = teamv.Faction.ToString();
+            victoryTeam.text = winnerTeam.Faction.ToString();
         }
         else
         {
