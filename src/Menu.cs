@@ -101,15 +101,15 @@ public class Menu : MonoBehaviour
     {
         // Each entry is one faction's member prefabs; list index i must match the TeamFaction enum
         // value, because visibility is chosen by casting the faction to int.
-        var teamsCount = TeamsManager.Instance.GetTeamPrefabs();
+        var teamPrefabs = TeamsManager.Instance.GetTeamPrefabs();
         // Child 1 holds the left display and child 0 the right, so the children's order in the
         // hierarchy matters.
         var defaultLeftTransform = transform.GetChild(1);
         var defaultRightTransform = transform.GetChild(0);
 
-        for (var i = 0; i < teamsCount.Count; i++)
+        for (var i = 0; i < teamPrefabs.Count; i++)
         {
-            var team = teamsCount[i];
+            var team = teamPrefabs[i];
 
             var factionL = new GameObject("aFactionL");
             factionL.transform.SetParent(defaultLeftTransform);
