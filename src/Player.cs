@@ -169,15 +169,15 @@ public class Player : MonoBehaviour
             // Slide and nag tackles stamp the same timestamp, so they share one cooldown. It
             // starts when the tackle starts.
             lastTackleTime = System.DateTime.Now;
-            GameObject ball = GameManager.Instance.Ball.player;
-            if (ball != null)
+            GameObject ballCarrier = GameManager.Instance.Ball.player;
+            if (ballCarrier != null)
             {
-                Vector3 ballPos = ball.transform.position;
-                if (Vector3.Distance(ballPos, transform.position) < tackleDetectionRange)
+                Vector3 ballCarrierPos = ballCarrier.transform.position;
+                if (Vector3.Distance(ballCarrierPos, transform.position) < tackleDetectionRange)
                 {
                     // Within tackleDetectionRange the player first turns toward the ball carrier;
                     // otherwise the slide goes straight ahead.
-                    transform.LookAt(ballPos);
+                    transform.LookAt(ballCarrierPos);
                     StartCoroutine(SlideTackle(transform.forward, tackleDistance, tackleSpeed));
                 }
                 else 
@@ -198,13 +198,13 @@ public class Player : MonoBehaviour
         {
             lastTackleTime = System.DateTime.Now;
             speedNagTackleToGive = speed;
-            GameObject ball = GameManager.Instance.Ball.player;
-            if (ball != null)
+            GameObject ballCarrier = GameManager.Instance.Ball.player;
+            if (ballCarrier != null)
             {
-                Vector3 ballPos = ball.transform.position;
-                if (Vector3.Distance(ballPos,transform.position) < tackleDetectionRange)
+                Vector3 ballCarrierPos = ballCarrier.transform.position;
+                if (Vector3.Distance(ballCarrierPos,transform.position) < tackleDetectionRange)
                 {
-                    transform.LookAt(ballPos);
+                    transform.LookAt(ballCarrierPos);
                     StartCoroutine(NagTackle(transform.forward, tackleDistance, tackleSpeed));
                 }
                 else
