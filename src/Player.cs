@@ -156,7 +156,7 @@ public class Player : MonoBehaviour
 
         GameManager.Instance.Ball.FollowPlayer();
         // Selection moves to the receiver before the ball is released.
-        team.SetPlayerSelected(teammate.GetComponent<Player>());
+        team.SetPlayerSelected(teammate);
         StartCoroutine(SendBall(20f, dirPassing.normalized));
     }
 
