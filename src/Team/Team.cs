@@ -70,7 +70,7 @@ namespace Team
             {
                 banner.GetComponent<MeshRenderer>().material = EM;
             }
-            circleIndicator.GetComponent<LineRenderer>().material = UIM;
+            circleIndicator.material = UIM;
         }
 
         // Called when creating team on PlayerMenu scene
