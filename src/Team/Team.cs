@@ -140,12 +140,12 @@ namespace Team
             // Members 10000 units or more from the ball are never chosen, and playerRef itself is
             // excluded.
             float nearestDistance = 10000;
-            Ball Ball = GameManager.Instance.Ball;
+            Ball ball = GameManager.Instance.Ball;
             foreach (Player p in teamMembers)
             {
                 if (playerRef != p)
                 {
-                    float distance = Vector3.Distance(Ball.transform.position, p.transform.position);
+                    float distance = Vector3.Distance(ball.transform.position, p.transform.position);
                     if (distance < nearestDistance)
                     {
                         nearestDistance = distance;
