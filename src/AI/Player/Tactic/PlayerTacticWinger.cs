@@ -13,8 +13,6 @@ namespace AI.Player.Tactic
         /// </summary>
         public override Vector3 ComputeBestAttackPosition(PlayerAI player)
         {
-            // The ball is fetched here but the position is worked out from the striker alone.
-            Ball ball = GameManager.Instance.Ball;
             Transform striker = player.team.Striker.transform;
             Bounds fieldBounds = GameManager.Instance.Field.bounds;
 
