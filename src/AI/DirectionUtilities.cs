@@ -45,37 +45,37 @@ namespace AI
         /// </summary>
         public static Vector3 GetRelativeDirectionVectorToOtherObject(Direction direction, Transform obj)
         {
-            Vector3 deltaPos = obj.forward;
+            Vector3 objForward = obj.forward;
             Vector3 destination = Vector3.zero;
 
-            Vector3 objLeftPosition = -Vector3.Cross(Vector3.up, deltaPos);
-            Vector3 objRightPosition = Vector3.Cross(Vector3.up, deltaPos);
+            Vector3 objLeft = -Vector3.Cross(Vector3.up, objForward);
+            Vector3 objRight = Vector3.Cross(Vector3.up, objForward);
 
             switch (direction)
             {
                 case Direction.Left:
-                    destination = objLeftPosition;
+                    destination = objLeft;
                     break;
                 case Direction.Right:
-                    destination = objRightPosition;
+                    destination = objRight;
                     break;
                 case Direction.Forward:
-                    destination = deltaPos;
+                    destination = objForward;
                     break;
                 case Direction.Backward:
-                    destination = -deltaPos;
+                    destination = -objForward;
                     break;
                 case Direction.LeftForward:
-                    destination = objLeftPosition + deltaPos;
+                    destination = objLeft + objForward;
                     break;
                 case Direction.RightForward:
-                    destination = objRightPosition + deltaPos;
+                    destination = objRight + objForward;
                     break;
                 case Direction.LeftBackward:
-                    destination = objLeftPosition - deltaPos;
+                    destination = objLeft - objForward;
                     break;
                 case Direction.RightBackward:
-                    destination = objRightPosition - deltaPos;
+                    destination = objRight - objForward;
                     break;
             }
 
